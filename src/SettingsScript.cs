@@ -72,7 +72,7 @@ public class SettingsScript : MonoBehaviour
     }
 
     // Get Var from either Float array, String Array, or Bool Array in currV
-    public object GetVar(string varType, string varName)
+    public dynamic GetVar(string varType, string varName)
     {
         object result;
 
@@ -312,7 +312,7 @@ public class SettingsScript : MonoBehaviour
 
     }
 
-    public object GetCalculation(string calculation)
+    public dynamic GetCalculation(string calculation)
     {
         if (calculation == "worldSize")
         {
