@@ -110,9 +110,10 @@ namespace UnityEngine
 
         internal static void RequestScene(int index) => pendingScene = index;
 
-        internal static GameObject Prefab(string name) => prefabs.TryGetValue(name, out GameObject g) ? g : null;
+        public static GameObject Prefab(string name) => prefabs.TryGetValue(name, out GameObject g) ? g : null;
 
-        internal static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed);
+        /// <summary>The scene's live objects in creation order.</summary>
+        public static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed).ToList();
 
         internal static IEnumerable<Collider> Colliders() => objects.SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
 
@@ -381,7 +382,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
                         yield return f;
         }
 
