@@ -85,9 +85,13 @@ namespace UnityEngine
             frame++;
             Time.Advance(dt);
             RunStarts();
-            foreach (Rigidbody rb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
-                if (!rb.destroyed) rb.Step(Time.deltaTime);
-            Triggers();
+            // Physics steps on scaled time: none while the game is paused (timeScale 0).
+            if (Time.deltaTime > 0)
+            {
+                foreach (Rigidbody rb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
+                    if (!rb.destroyed) rb.Step(Time.deltaTime);
+                Triggers();
+            }
             Each("Update");
             StepCoroutines();
             Each("LateUpdate");
