@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class obsSpawnCrusher : MonoBehaviour
+public class obsSpawnCrusher : MonoBehaviour, IObstacleSpawner
 {
     public SpawnableObject classInfo;
 
@@ -14,6 +14,16 @@ public class obsSpawnCrusher : MonoBehaviour
 
     public bool spawnEnabled;
     public float delayInitial;
+
+    public void deleteSelf()
+    {
+        Destroy(this);
+    }
+
+    public void deleteChildren()
+    {
+        
+    }
 
     void Start()
     {
