@@ -216,7 +216,7 @@ public static class Scenes
         menu.filePreset3 = Data("menu/preset3.txt");
         menu.filePreset4 = Data("menu/preset4.txt");
         menu.textPresetContents = Ui("Preset Contents", canvas);
-        menu.textCurrentPresetLabel = Ui("Current Preset", canvas);
+        menu.textCurrentPresetLabel = Ui("Preset Label", canvas);
         var slider = Panel("Slider", canvas).AddComponent<SliderScript>();
         slider.title = "Speed";
         slider.value = 1;
