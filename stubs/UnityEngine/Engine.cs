@@ -55,7 +55,6 @@ namespace UnityEngine
         static KeyCode Named(string name) => Enum.Parse<KeyCode>(name, true);
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
-        public static bool GetKey(string name) => GetKey(Named(name));
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
         public static bool GetKeyDown(string name) => GetKeyDown(Named(name));
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;

@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
         public bool freezeRotation;
 
         // A force acts over one 0.02 s physics step.
@@ -86,7 +85,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (useGravity) velocity += Physics.gravity * dt;
+            velocity += Physics.gravity * dt;
             transform.position += new Vector3(velocity.x, 0, velocity.z) * dt;
             Collider body = gameObject.GetComponents<Collider>().FirstOrDefault(c => c.Live && !c.isTrigger);
             var box = body != null ? body.Box() : (transform.position, transform.position);

@@ -6,15 +6,14 @@ namespace TMPro
     public class TMP_Text : MonoBehaviour
     {
         public string text;
-        public float fontSize = 36f;
 
-        // Sized from the text alone: the longest line by the number of lines.
+        // Sized from the text alone, at 36 points: the longest line by the number of lines.
         public Vector2 GetPreferredValues()
         {
             string[] lines = (text ?? "").Split('\n');
             int longest = 0;
             foreach (string line in lines) longest = System.Math.Max(longest, line.Length);
-            return new Vector2(longest * fontSize * 0.5f, lines.Length * fontSize);
+            return new Vector2(longest * 18f, lines.Length * 36f);
         }
     }
 
