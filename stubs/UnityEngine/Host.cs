@@ -151,11 +151,10 @@ namespace UnityEngine
 
         internal static void Keep(Object target)
         {
-            GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root().gameObject.kept = true;
+            Transform t = (target as Component)?.transform ?? (target as GameObject)?.transform;
+            while (t?.parent != null) t = t.parent;
+            if (t != null) t.gameObject.kept = true;
         }
-
-        static Transform root(this Transform t) => t.parent == null ? t : t.parent.root();
 
         static IEnumerable<GameObject> Hierarchy(GameObject go) =>
             new[] { go }.Concat(go.transform.children.SelectMany(t => Hierarchy(t.gameObject)));
