@@ -77,7 +77,7 @@ public class JobTests
         Assert.Equal(25, Obj("Ground").transform.childCount);
         Assert.Equal(11.5f, Obj("Wall Top").transform.position.z, 3);
         Assert.Equal(-11.5f, Obj("Wall Left").transform.position.x, 3);
-        var gauges = Obj("Jump Progress").GetComponentsInChildren();
+        var gauges = Obj("Jump Progress").transform.Cast<Transform>().Select(t => t.GetComponent<JumpProgressScript>()).ToArray();
         Assert.Equal(2, gauges.Length);
         Assert.All(gauges, g => Assert.Equal(2, g.progressBlocks.Count));
         Assert.NotSame(gauges[0].progressBlocks, gauges[1].progressBlocks);
@@ -112,12 +112,6 @@ public class JobTests
         Assert.True(Player.transform.position.y < -10);
         Assert.Empty(Host.Errors);
     }
-}
-
-static class GaugeLookup
-{
-    public static JumpProgressScript[] GetComponentsInChildren(this GameObject go) =>
-        go.transform.Cast<Transform>().Select(t => t.GetComponent<JumpProgressScript>()).ToArray();
 }
 
 public class ArenaJobTests
