@@ -119,7 +119,7 @@ namespace UnityEngine
         /// <summary>The scene's live objects in creation order.</summary>
         public static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed).ToList();
 
-        internal static IEnumerable<Collider> Colliders() => objects.SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
+        internal static List<Collider> Colliders() => objects.SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
 
         internal static GameObject Find(string name)
         {
@@ -220,7 +220,7 @@ namespace UnityEngine
         // Every overlapping pair of colliders on two objects, one of them a trigger.
         static void Triggers()
         {
-            var cols = Colliders().ToList();
+            var cols = Colliders();
             var boxes = cols.Select(c => c.Box()).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
@@ -341,23 +341,16 @@ namespace UnityEngine
         {
             map = map ?? new Dictionary<Object, Object>();
             var pairs = new List<(Component from, Component to)>();
-            bool prefab = buildingPrefab;
-            buildingPrefab = false;
-            GameObject copy;
-            try { copy = Copy(original, null, map, pairs); }
-            finally { buildingPrefab = prefab; }
+            GameObject copy = Copy(original, null, map, pairs);
             foreach (var (from, to) in pairs) CopyFields(from, to, map);
             copy.name = original.name + "(Clone)";
             copy.transform.localPosition = original.transform.position;
             copy.transform.localRotation = original.transform.rotation;
             copy.transform.localScale = original.transform.lossyScale;
-            foreach (MonoBehaviour mb in pairs.Select(p => p.to).OfType<MonoBehaviour>())
-            {
-                behaviours.Add(mb);
-                if (held != null) held.Add(mb);
-            }
-            if (held == null)
-                foreach (MonoBehaviour mb in pairs.Select(p => p.to).OfType<MonoBehaviour>()) Awake(mb);
+            var added = pairs.Select(p => p.to).OfType<MonoBehaviour>().ToList();
+            behaviours.AddRange(added);
+            if (held != null) held.AddRange(added);
+            else added.ForEach(Awake);
             return copy;
         }
 
