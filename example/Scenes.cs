@@ -223,9 +223,10 @@ public static class Scenes
         slider.TitleText = Ui("Slider Title", slider.gameObject);
         slider.ValueText = Ui("Slider Value", slider.gameObject);
         var terminal = Panel("Terminal", canvas);
-        terminal.AddComponent<TMP_InputField>();
+        var field = terminal.AddComponent<TMP_InputField>();
         var controller = terminal.AddComponent<menuInputTerminalController>();
-        controller.terminalInputField = Ui("TerminalText", terminal).gameObject;
+        field.textComponent = Ui("TerminalText", terminal);
+        controller.terminalInputField = field.textComponent.gameObject;
         controller.MainMenu = menu.gameObject;
     }
 

@@ -349,9 +349,8 @@ public class ResultTests
         Assert.Equal("0.5", Text("Slider Value"));
 
         Line("type TerminalText set speed 2; play");
-        Get<TMPro.TMP_InputField>("Terminal").text = "set speed 2; play";
         Line("click submitTerminal");
-        Assert.Equal("", Get<TMPro.TMP_InputField>("Terminal").text);
+        Assert.Equal("", Text("TerminalText"));
 
         Line("click PlayGame");
         Assert.Equal(2, Scene);

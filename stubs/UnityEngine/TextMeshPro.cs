@@ -21,8 +21,20 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
+    // The field's text is shown by its text component: setting one sets the other.
     public class TMP_InputField : MonoBehaviour
     {
-        public string text;
+        public TMP_Text textComponent;
+        string value;
+
+        public string text
+        {
+            get => value;
+            set
+            {
+                this.value = value;
+                if (textComponent != null) textComponent.text = value;
+            }
+        }
     }
 }
