@@ -25,14 +25,14 @@ namespace TMPro
     public class TMP_InputField : MonoBehaviour
     {
         public TMP_Text textComponent;
-        string value;
+        string fieldText;
 
         public string text
         {
-            get => value;
+            get => fieldText;
             set
             {
-                this.value = value;
+                fieldText = value;
                 if (textComponent != null) textComponent.text = value;
             }
         }
