@@ -23,6 +23,7 @@ public class CameraController : MonoBehaviour
     public Color c2;
     public Color c3;
     float timerRotateOnLose;
+    Material skyboxCopy;
 
     bool turnRed;
 
@@ -51,9 +52,10 @@ public class CameraController : MonoBehaviour
     // Update is called once per frame
     void LateUpdate()
     {
-        // A fresh copy of the skybox material is made every frame so the shared asset's colours
-        // are never changed.
-        Material temp = Instantiate(skybox);
+        // A copy of the skybox material is made once and recoloured every frame, so the shared
+        // asset's colours are never changed.
+        if (skyboxCopy == null) skyboxCopy = Instantiate(skybox);
+        Material temp = skyboxCopy;
         temp.SetColor("_Color1", c1);
         temp.SetColor("_Color2", c2);
         temp.SetColor("_Color3", c3);

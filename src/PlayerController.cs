@@ -118,10 +118,9 @@ public class PlayerController : MonoBehaviour
         } else {
             hoverCube.GetComponent<MeshRenderer>().enabled = false;
         }
-        // The teleport fires on the same key-down frame that reset scroll to 0 above, so the jump
-        // always lands straight ahead; the scroll offset only moves the hover preview while the
-        // key is held.
-        if (Input.GetKeyDown(dataManager.Instance.controlsDict["keyButton2"]) && enableTele) {
+        // The teleport fires when the key is released, so the scroll offset aimed with the hover
+        // preview while the key was held moves the landing sideways.
+        if (Input.GetKeyUp(dataManager.Instance.controlsDict["keyButton2"]) && enableTele) {
             Debug.Log("dash");
             Debug.Log(transform.position);
             // The CharacterController must be disabled before moving its transform directly,
@@ -206,7 +205,9 @@ public class PlayerController : MonoBehaviour
         // run ends.
         if (transform.position.y < -1 * fallCutoff) {
             if (loopFall) {
+                controller.enabled = false;
                 transform.position = new Vector3(transform.position.x, 20, transform.position.z); 
+                controller.enabled = true;
             } else {
                 playerLost();
             }

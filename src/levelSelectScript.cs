@@ -141,8 +141,7 @@ public class levelSelectScript : MonoBehaviour
                 down = Input.GetKey(dataManager.Instance.controlsDict["keyLeft"]);
             }else if(camAngle == 3)
             {
-                (down, right) = swap(down, right);
-                (up, left) = swap(up, left);
+                (down, right, up, left) = (right, up, left, down);
             }else{
                 (up, down) = swap(up, down);
                 (left, right) = swap(left, right);

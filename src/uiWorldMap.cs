@@ -23,8 +23,8 @@ public class uiWorldMap : MonoBehaviour
     void Update()
     {
         Debug.Log(textLevelDescrip.GetPreferredValues());
-        // The background height is set to 100 every frame.
-        bgLevelInfo.sizeDelta = new Vector2(bgLevelInfo.sizeDelta.x, 100f);
+        // The background is at least 100 high and grows to fit the description's preferred height.
+        bgLevelInfo.sizeDelta = new Vector2(bgLevelInfo.sizeDelta.x, Mathf.Max(100f, textLevelDescrip.GetPreferredValues().y));
     }
 
     public void UpdateText(LevelClass level)

@@ -54,13 +54,20 @@ public class JobTests
     public void LevelSelectWalksToALevelAndOpensIt()
     {
         Start();
+        dataManager.Instance.worldObject.levels[0].description = "A\nlong\nfour-line\ndescription";
         Line("click StartGame");
         Until(() => Scene == 3);
         Wait(40);
-        Line("D");
+        // Turned a quarter left, the map walks right on the up key, as the view shows it.
+        Line("MouseX=-450");
+        Wait(1);
+        Line("W");
         Wait(40);
         Assert.Equal("Walls", Text("Level Name"));
         Assert.True(Obj("Level Info").activeSelf);
+        // The panel's background grows to fit the description.
+        Assert.Equal(Get<TMPro.TMP_Text>("Level Description").GetPreferredValues().y, ((RectTransform)Obj("Level Info").transform).sizeDelta.y);
+        Assert.True(((RectTransform)Obj("Level Info").transform).sizeDelta.y > 100);
         Line("Space");
         Until(() => Scene == 2, 30);
         Assert.Equal("walls", SettingsScript.Instance.currPreset.name);
@@ -83,6 +90,10 @@ public class JobTests
         Assert.NotSame(gauges[0].progressBlocks, gauges[1].progressBlocks);
         Assert.Equal(1.5f, Player.transform.position.y, 3);
         Assert.True(Player.GetComponent<CharacterController>().isGrounded);
+        // The camera colours one copy of the skybox, not a new one each frame.
+        Material sky = RenderSettings.skybox;
+        Wait(1);
+        Assert.Same(sky, RenderSettings.skybox);
         Assert.Empty(Host.Errors);
     }
 
@@ -101,15 +112,29 @@ public class JobTests
         Assert.Equal(1, Player.currNumJumps);
         Until(() => Player.currNumJumps == 2, 100);
 
+        // The teleport lands on the key's release, moved sideways by the scroll aimed while held.
         Line("Q");
+        Line("Q MouseScrollWheel=2");
+        Assert.Equal(0f, Player.transform.position.z, 3);
+        Wait(1);
         Assert.Equal(5f, Player.transform.position.z, 3);
-        Wait(2);
+        Assert.Equal(2f, Player.transform.position.x, 3);
         Line("Q");
         Wait(2);
         Line("Q");
+        Wait(1);
         Assert.False(Lost);
         Until(() => Lost, 60);
         Assert.True(Player.transform.position.y < -10);
+
+        // With loop fall a player below the arena comes back at height 20 and lands on it.
+        Arena("walls", 0, () => SettingsScript.Instance.currPreset.vars.b.Find(x => x.label == "playerLoopFall").value = true);
+        Obj("Obstacles").SetActive(false);
+        Put(0, -9, 0);
+        Wait(1);
+        Until(() => Player.GetComponent<CharacterController>().isGrounded, 120);
+        Assert.Equal(1.5f, Player.transform.position.y, 3);
+        Assert.False(Lost);
         Assert.Empty(Host.Errors);
     }
 }

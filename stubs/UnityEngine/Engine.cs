@@ -57,6 +57,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
         public static bool GetKeyDown(string name) => GetKeyDown(Named(name));
+        public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
     }
 

@@ -168,6 +168,9 @@ namespace UnityEngine
         // Unity rounds halves to the even number.
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+        public static float Max(float a, float b) => Math.Max(a, b);
+        // The shortest turn from current to target, between -180 and 180 degrees.
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
     }
 
     public static class Random

@@ -62,15 +62,22 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
+        Vector3? body;
         public bool isGrounded { get; private set; }
         internal override Vector3 LocalCenter => Vector3.zero;
         internal override Vector3 LocalSize => new Vector3(1, 2, 1);
 
+        // While the controller stays on, it moves from where it last left the body, so a direct
+        // move of the transform is undone by the next Move; turning it off and on takes up the
+        // transform's position.
+        public new bool enabled { get => base.enabled; set { base.enabled = value; body = null; } }
+
         public void Move(Vector3 motion)
         {
             if (!enabled) return;
-            transform.position += new Vector3(motion.x, 0, motion.z);
+            transform.position = (body ?? transform.position) + new Vector3(motion.x, 0, motion.z);
             isGrounded = Physics.Fall(gameObject, Box(), motion.y);
+            body = transform.position;
         }
     }
 
