@@ -50,8 +50,8 @@ public class GroundController : MonoBehaviour
         {
             // The grid is centred on the origin. For example, 5 tiles of size 4 give a start of 8,
             // so tiles sit at -8, -4, 0, 4 and 8.
-            int xstart = (tileSize * (numTiles - 1)) / 2;
-            int zstart = (tileSize * (numTiles - 1)) / 2;
+            float xstart = (tileSize * (numTiles - 1)) / 2f;
+            float zstart = (tileSize * (numTiles - 1)) / 2f;
 
 
             for (int x = 0; x < numTiles; x++)

@@ -30,6 +30,6 @@ public class LaserScript : MonoBehaviour
             }
         }
         else
-            lr.SetPosition(1, transform.forward * 5000);
+            lr.SetPosition(1, transform.position + transform.forward * 5000);
     }
 }

@@ -291,9 +291,9 @@ public class dataManager : MonoBehaviour
         if(File.Exists(playerDataFile))
         {
             XmlSerializer serializer = new XmlSerializer(typeof(SaveDataClass));
-            FileStream stream = new FileStream(playerDataFile, FileMode.Open);
-            // If the file is not a SaveDataClass document, Deserialize throws and the stream stays
-            // open.
+            using FileStream stream = new FileStream(playerDataFile, FileMode.Open);
+            // If the file is not a SaveDataClass document, Deserialize throws; the using still
+            // closes the stream.
             activeSave = serializer.Deserialize(stream) as SaveDataClass;
             stream.Close();
             Debug.LogFormat("\tFile found, loaded (version {0})", activeSave.versionNumber);

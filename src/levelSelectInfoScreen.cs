@@ -40,9 +40,9 @@ public class levelSelectInfoScreen : MonoBehaviour
     void Update()
     {
         Vector3 angles = transform.eulerAngles;
-        // Angles are not wrapped, so crossing 0/360 makes the panel turn the long way round.
-        angles.y += (Camera.main.transform.eulerAngles.y - angles.y) * 0.2f * Time.deltaTime * 60.0f;
-        angles.z += (Camera.main.transform.eulerAngles.z - angles.z) * 0.2f * Time.deltaTime * 60.0f;
+        // The shortest turn is taken, so crossing 0/360 is a small correction.
+        angles.y += Mathf.DeltaAngle(angles.y, Camera.main.transform.eulerAngles.y) * 0.2f * Time.deltaTime * 60.0f;
+        angles.z += Mathf.DeltaAngle(angles.z, Camera.main.transform.eulerAngles.z) * 0.2f * Time.deltaTime * 60.0f;
 
         transform.eulerAngles = angles;
 

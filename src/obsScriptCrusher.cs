@@ -172,5 +172,6 @@ public class obsScriptCrusher : MonoBehaviour
         //2nd position
         lr.SetPosition(1, end);
         Destroy(myLine, duration);
+        Destroy(lr.sharedMaterial, duration);
     }
 }

@@ -79,9 +79,9 @@ public class obsScriptGrowBomb : MonoBehaviour
             case 2: //delay3 after growing, rise
                 transform.localScale += new Vector3((growTarget - transform.localScale.x) * growScale, (growTarget * 1f - transform.localScale.y) * growScale, (growTarget * 1 - transform.localScale.z) * growScale) * Time.deltaTime;
                 transform.position += new Vector3(0, upwardSpeed, 0) * Time.deltaTime;
-                // Speed rises by 0.4 every frame, so the climb depends on frame rate; the bomb is
-                // removed at height 30.
-                upwardSpeed += 0.4f;
+                // Speed rises by 0.4 per 60 fps frame, scaled by deltaTime so the climb is the same
+                // at any frame rate; the bomb is removed at height 30.
+                upwardSpeed += 0.4f * Time.deltaTime * 60;
                 if(transform.position.y >= 30)
                 {
                     Destroy(gameObject);

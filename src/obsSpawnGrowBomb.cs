@@ -61,7 +61,7 @@ public class obsSpawnGrowBomb : MonoBehaviour, IObstacleSpawner
 
 
                 // Spawn grow bomb
-                for (int i = 0; i <= numPerCluster; i++)
+                for (int i = 0; i < numPerCluster; i++)
                 {
                     GameObject thisBomb = Instantiate(obstacle);
                     // Each bomb is jittered up to maxOffset from the cluster centre, clamped back

@@ -116,6 +116,7 @@ public class tileGroundScript : MonoBehaviour
                 transform.parent.GetComponent<MeshRenderer>().sharedMaterial = secondMaterial;
                 status = 1;
                 currentDelay = delayBeforeDrop;
+                psPlayed = false;
             }
         }
     }
