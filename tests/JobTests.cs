@@ -66,8 +66,9 @@ public class JobTests
         Assert.Equal("Walls", Text("Level Name"));
         Assert.True(Obj("Level Info").activeSelf);
         // The panel's background grows to fit the description.
-        Assert.Equal(Get<TMPro.TMP_Text>("Level Description").GetPreferredValues().y, ((RectTransform)Obj("Level Info").transform).sizeDelta.y);
-        Assert.True(((RectTransform)Obj("Level Info").transform).sizeDelta.y > 100);
+        float height = ((RectTransform)Obj("Level Info").transform).sizeDelta.y;
+        Assert.Equal(Get<TMPro.TMP_Text>("Level Description").GetPreferredValues().y, height);
+        Assert.True(height > 100);
         Line("Space");
         Until(() => Scene == 2, 30);
         Assert.Equal("walls", SettingsScript.Instance.currPreset.name);
