@@ -59,7 +59,7 @@ public class IntroController : MonoBehaviour
 
     public void submitCommandLine()
     {
-        bool asdf = false;
+        bool verbose = false;
         // Zero-width spaces are stripped because TextMeshPro input text can contain them, and they
         // would break the keyword match.
         string[] query = commandLine.text.ToLower().Replace("\u200B", "").Split(' ');
@@ -74,7 +74,7 @@ public class IntroController : MonoBehaviour
         {
             if (query[0] == "controls")
             {
-                if (asdf)
+                if (verbose)
                 {
                     Debug.Log("Terminal Input: Change controls");
                 }
@@ -83,7 +83,7 @@ public class IntroController : MonoBehaviour
             }
             else if (query[0] == "world")
             {
-                if (asdf)
+                if (verbose)
                 {
                     Debug.Log("Terminal Input: Change world json");
                 }
@@ -93,7 +93,7 @@ public class IntroController : MonoBehaviour
             else if (query[0] == "preset")
             {
 
-                if (asdf)
+                if (verbose)
                 {
                     Debug.Log("Terminal Input: Change preset json");
                 }

@@ -79,7 +79,7 @@ public class JumpProgressScript : MonoBehaviour
         float emptyHeight = 0.2f * cubeScale;
 
 
-        bool asdf = false;
+        bool verbose = false;
 
         // The gauge stays level with the player's height plus 2.
         transform.position = new Vector3(transform.position.x, player.GetComponent<PlayerController>().transform.position.y + 2, transform.position.z);
@@ -87,7 +87,7 @@ public class JumpProgressScript : MonoBehaviour
         // full jumps
         for (int i = 0; i < currNumJumps; i++)
         {
-            if (asdf)
+            if (verbose)
             {
                 Debug.LogFormat("charged jump: {0}", i);
             }
@@ -100,7 +100,7 @@ public class JumpProgressScript : MonoBehaviour
         //incomplete jump
         if (currNumJumps < maxNumJumps)
         {
-            if (asdf)
+            if (verbose)
             {
                 Debug.LogFormat("charging jump: {0}", currNumJumps);
             }
@@ -119,7 +119,7 @@ public class JumpProgressScript : MonoBehaviour
         // This starts after the charging cube, so it is left untouched by this loop.
         for (int i = currNumJumps + 1; i < maxNumJumps; i++)
         {
-            if (asdf)
+            if (verbose)
             {
                 Debug.LogFormat("empty jump: {0}", i);
             }
