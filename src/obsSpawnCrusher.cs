@@ -50,10 +50,10 @@ public class obsSpawnCrusher : MonoBehaviour, IObstacleSpawner
                 {
                 // Spawn range covers the middle 80% of the world on each axis; worldSize 20 gives
                 // -8 to 8.
-                var gc = worldSize / 2f * 0.8f;
-                var gch = worldSize / 2f * -0.8f;
-                var randomX = UnityEngine.Random.Range(gch, gc);
-                var randomZ = UnityEngine.Random.Range(gch, gc);
+                var spawnMax = worldSize / 2f * 0.8f;
+                var spawnMin = worldSize / 2f * -0.8f;
+                var randomX = UnityEngine.Random.Range(spawnMin, spawnMax);
+                var randomZ = UnityEngine.Random.Range(spawnMin, spawnMax);
 
                 // Spawn crusher
                 GameObject newCrusher = Instantiate(crusher);

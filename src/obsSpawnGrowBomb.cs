@@ -54,10 +54,10 @@ public class obsSpawnGrowBomb : MonoBehaviour, IObstacleSpawner
                 float clusterZ;
                 float playableArea = 0.8f;
                 // Cluster centres and every bomb stay within the middle 80% of the world.
-                float gc = worldSize / 2f * playableArea;
-                float gch = worldSize / 2f * -1f * playableArea;
-                clusterX = UnityEngine.Random.Range(gch, gc);
-                clusterZ = UnityEngine.Random.Range(gch, gc);
+                float spawnMax = worldSize / 2f * playableArea;
+                float spawnMin = worldSize / 2f * -1f * playableArea;
+                clusterX = UnityEngine.Random.Range(spawnMin, spawnMax);
+                clusterZ = UnityEngine.Random.Range(spawnMin, spawnMax);
 
 
                 // Spawn grow bomb
@@ -66,7 +66,7 @@ public class obsSpawnGrowBomb : MonoBehaviour, IObstacleSpawner
                     GameObject thisBomb = Instantiate(obstacle);
                     // Each bomb is jittered up to maxOffset from the cluster centre, clamped back
                     // inside the playable square, and starts 8 to 10 units high.
-                    thisBomb.transform.position = new Vector3(Mathf.Clamp((clusterX + UnityEngine.Random.Range(-1 * offset,offset)), gch, gc),UnityEngine.Random.Range(8f,10f), Mathf.Clamp((clusterZ + UnityEngine.Random.Range(-1*offset,offset)), gch, gc));
+                    thisBomb.transform.position = new Vector3(Mathf.Clamp((clusterX + UnityEngine.Random.Range(-1 * offset,offset)), spawnMin, spawnMax),UnityEngine.Random.Range(8f,10f), Mathf.Clamp((clusterZ + UnityEngine.Random.Range(-1*offset,offset)), spawnMin, spawnMax));
                     thisBomb.GetComponent<obsScriptGrowBomb>().classInfo = classInfo;
                 }
 

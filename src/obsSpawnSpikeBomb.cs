@@ -77,15 +77,15 @@ public class obsSpawnSpikeBomb : MonoBehaviour, IObstacleSpawner
 
             if (spawnEnabled)
             {
-                float gc = worldSize / 2f;
+                float halfWorldSize = worldSize / 2f;
                 Debug.Log("Create spike bomb");
                 GameObject newSpikeBomb = Instantiate(spikeBomb);
                 newSpikeBomb.transform.parent = obstacleContainer.transform;
                 // Spike bombs use 90% of the half-width, wider than the 80% used for crushers and
                 // grow bombs.
                 float playableArea = 0.9f;
-                float randomX = UnityEngine.Random.Range(gc * -1 * playableArea, gc * playableArea);
-                float randomZ = UnityEngine.Random.Range(gc * -1 * playableArea, gc * playableArea);
+                float randomX = UnityEngine.Random.Range(halfWorldSize * -1 * playableArea, halfWorldSize * playableArea);
+                float randomZ = UnityEngine.Random.Range(halfWorldSize * -1 * playableArea, halfWorldSize * playableArea);
 
                 newSpikeBomb.transform.position = new Vector3(randomX, 0f, randomZ);
 

@@ -77,10 +77,10 @@ public class obsSpawnTower : MonoBehaviour, IGameObstacle
     {
         Debug.Log("spawn tower");
         GameObject obs = Instantiate(obstacle);
-        float gc = worldSize / 2f;
+        float halfWorldSize = worldSize / 2f;
         float playableArea = 0.9f;
-        float randomX = UnityEngine.Random.Range(gc * -1 * playableArea, gc * playableArea);
-        float randomZ = UnityEngine.Random.Range(gc * -1 * playableArea, gc * playableArea);
+        float randomX = UnityEngine.Random.Range(halfWorldSize * -1 * playableArea, halfWorldSize * playableArea);
+        float randomZ = UnityEngine.Random.Range(halfWorldSize * -1 * playableArea, halfWorldSize * playableArea);
         
         obs.transform.position = new Vector3(randomX, 0f, randomZ);
         // Only the root is tagged here, unlike the wall spawner, which also tags children.
