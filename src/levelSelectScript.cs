@@ -268,9 +268,9 @@ public class levelSelectScript : MonoBehaviour
             // Hardcoded Space, not the keyJump binding.
             if(Input.GetKeyDown("space"))
             {
-                Coord opoints = points.Find(y => y.hardIndex == lookup[current]);
+                Coord currentPoint = points.Find(y => y.hardIndex == lookup[current]);
                 
-                if(levels.Exists(x => x.pointIndex == lookup[opoints.softIndex]))
+                if(levels.Exists(x => x.pointIndex == lookup[currentPoint.softIndex]))
                 {
                     LevelClass level = levels.Find(x => x.pointIndex == lookup[current]);
                     // The level starts only when the preset loads and returns 0; the position and
