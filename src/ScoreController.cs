@@ -43,7 +43,7 @@ public class ScoreController : MonoBehaviour
         scoreTarget = SettingsScript.Instance.GetScoreTarget();
         numOrbs = (int)SettingsScript.Instance.GetVar("f", "numOrbs");
         scoreMode = SettingsScript.Instance.GetVar("s", "scoreMode");
-        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
         waveScore = 0;
     }
     /// <summary>

@@ -21,9 +21,7 @@ public class WallController : MonoBehaviour
         wallWidth = 3f;
         wallHeight = 5f;
 
-        // The boxed value from GetCalculation is a float for "worldSize", so this unboxing cast
-        // holds.
-        float worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        float worldSize = SettingsScript.Instance.GetCalculation("worldSize");
 
         wallTop.transform.localScale = new Vector3(worldSize, wallHeight, wallWidth);
         wallBottom.transform.localScale = new Vector3(worldSize, wallHeight, wallWidth);

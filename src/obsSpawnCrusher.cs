@@ -28,7 +28,7 @@ public class obsSpawnCrusher : MonoBehaviour, IObstacleSpawner
     void Start()
     {
         crusher = (GameObject)Resources.Load("crusher");
-        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
 
         spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
         delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;

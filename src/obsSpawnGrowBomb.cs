@@ -30,7 +30,7 @@ public class obsSpawnGrowBomb : MonoBehaviour, IObstacleSpawner
     void Start()
     {
         obstacle = (GameObject)Resources.Load("growBomb");
-        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
         spawnTimer = classInfo.vars.f.Find(x => x.label == "timer").value;
         // The count is stored as a float setting and truncated to int.
         numPerCluster = (int)classInfo.vars.f.Find(x => x.label == "numPerCluster").value;

@@ -21,7 +21,7 @@ public class obsSpawnSpikeBomb : MonoBehaviour, IObstacleSpawner
     {
         delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
         spawnTime = classInfo.vars.f.Find(x => x.label == "timer").value;
-        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
         spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
     }
 

@@ -28,7 +28,7 @@ public class obsSpawnTower : MonoBehaviour, IGameObstacle
         spawnDelay = classInfo.vars.f.Find(x => x.label == "timer").value;
         delayInitial = classInfo.vars.f.Find(x => x.label == "delayInitial").value;
         spawnEnabled = classInfo.vars.b.Find(x => x.label == "enabled").value;
-        worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
     }
 
     public string getObstacleName()

@@ -12,10 +12,10 @@ public class scoreAreaScript : MonoBehaviour
         playerInside = false;
 
         // Visualizer: Floats
-        float worldSize = (float)SettingsScript.Instance.GetCalculation("worldSize");
+        float worldSize = SettingsScript.Instance.GetCalculation("worldSize");
         float scoreArea = SettingsScript.Instance.currPreset.vars.f.Find(x => x.label == "scoreArea").value;
         float area = worldSize * scoreArea;
-        scoreMode = (string)SettingsScript.Instance.GetVar("s", "scoreMode");
+        scoreMode = SettingsScript.Instance.GetVar("s", "scoreMode");
 
         // Divided by 10 because the area's mesh is 10 units across at scale 1; scoreArea 0.5 with
         // worldSize 20 gives scale 1.

@@ -11,7 +11,7 @@ public class scriptJumpProgContainer : MonoBehaviour
     void Start()
     {
 
-        worldSize = (float) SettingsScript.Instance.GetCalculation("worldSize");
+        worldSize = SettingsScript.Instance.GetCalculation("worldSize");
 
         // Indicators sit 3 units beyond each edge of the world along x, one per side.
         float offset = 3f;
