@@ -55,12 +55,11 @@ public class CameraController : MonoBehaviour
         // A copy of the skybox material is made once and recoloured every frame, so the shared
         // asset's colours are never changed.
         if (skyboxCopy == null) skyboxCopy = Instantiate(skybox);
-        Material temp = skyboxCopy;
-        temp.SetColor("_Color1", c1);
-        temp.SetColor("_Color2", c2);
-        temp.SetColor("_Color3", c3);
+        skyboxCopy.SetColor("_Color1", c1);
+        skyboxCopy.SetColor("_Color2", c2);
+        skyboxCopy.SetColor("_Color3", c3);
 
-        RenderSettings.skybox = temp;
+        RenderSettings.skybox = skyboxCopy;
 
 
         // After Skybox_Lose, the red channel of c2 climbs by 0.01 per frame, so from 200/255 it
